@@ -502,6 +502,8 @@ public class AudioManager : MonoBehaviour
     public static void EnableSoundImmediate(){
         AudioManager audioManager = GetInstance();
 
+        isMuted = false;
+
         if(audioManager.sfxSources != null){
             foreach(AudioSource sfxSource in audioManager.sfxSources){
                 sfxSource.volume = GetSFXVolume(sfxSource.clip);
@@ -509,8 +511,6 @@ public class AudioManager : MonoBehaviour
         }
         
         audioManager.bgmSource.volume = GetBGMVolume();
-
-        isMuted = false;
     }
 
     // Defaults

@@ -99,4 +99,18 @@ public class AudioManagerTests
         Assert.Equal(0.2f, Music().volume);
         Assert.Equal(0.1f, LiveEffects()[0].volume);
     }
+
+    [Fact]
+    public void UnmutingRestoresTheLevelsThatMutingKept()
+    {
+        Template("SFX/MESSAGE_SEND").volume = 0.5f;
+        AudioManager.SetGlobalVolume(0.8f);
+        AudioManager.PlayBGM("MUSIC_MAIN_2");
+        AudioManager.PlaySFX("MESSAGE_SEND");
+
+        AudioManager.DisableSoundImmediate();
+        Assert.Equal((0f, 0f), (Music().volume, LiveEffects()[0].volume));
+        AudioManager.EnableSoundImmediate();
+        Assert.Equal((0.8f, 0.4f), (Music().volume, LiveEffects()[0].volume));
+    }
 }
