@@ -207,12 +207,14 @@ public class AudioManager : MonoBehaviour
         AudioManager audioManager = GetInstance();
 
         float target_volume = 0;
-        float current_volume = 0;
+        float current_volume = audioManager.bgmSource.volume;
 
         if(audioManager.bgmSource.clip == null) Debug.LogError("Error: Could not fade BGM out as BGM AudioSource has no currently playing clip.");
 
-        // Fade out
-        StartCoroutine(FadeBGM(current_volume, target_volume, fadeDuration));
+        // Fade out. The fade keeps the outgoing source and the manager gets an empty one, so music
+        // set up next does not cut the fade off.
+        StartCoroutine(FadeBGM(current_volume, target_volume, 0, fadeDuration));
+        Initialize();
     }
 
     private void FadeBGMIn(AudioClip bgmClip, float delay, float fadeDuration)
@@ -225,7 +227,7 @@ public class AudioManager : MonoBehaviour
         
         float target_volume = GetBGMVolume();
 
-        StartCoroutine(FadeBGM(target_volume, delay, fadeDuration));
+        StartCoroutine(FadeBGM(0, target_volume, delay, fadeDuration));
     }
 
 
@@ -239,15 +241,18 @@ public class AudioManager : MonoBehaviour
         
         float target_volume = GetBGMVolume();
 
-        StartCoroutine(FadeBGM(target_volume, delay, fadeDuration));
+        StartCoroutine(FadeBGM(0, target_volume, delay, fadeDuration));
     }
 
     // Copied version of https://forum.unity.com/threads/faqs-how-can-i-fade-an-audio-through-script.644141/
     // Added from https://answers.unity.com/questions/1173374/set-a-delay-inside-a-coroutine.html
-    private IEnumerator FadeBGM(float fadeToVolume, float delay, float duration)
+    private IEnumerator FadeBGM(float fadeFromVolume, float fadeToVolume, float delay, float duration)
     {
-        // The ramp starts only after the delay. Once duration has passed, the loop ends without
-        // setting the exact final value.
+        // The source playing when the fade is started is held at the start level through the
+        // delay. The ramp starts only after the delay. Once duration has passed, the loop ends
+        // without setting the exact final value.
+        AudioSource source = bgmSource;
+        source.volume = fadeFromVolume;
         yield return new WaitForSeconds(delay);
         
         AudioManager audioManager = GetInstance();
@@ -256,16 +261,19 @@ public class AudioManager : MonoBehaviour
         while (startTime < duration)
         {
             float durationCompleted = startTime/duration;
-            // Volume rises linearly from 0 to fadeToVolume. Example: 0.5 s into a 2 s fade toward
-            // 0.8 gives 0.2.
-            float volume = Mathf.Lerp (0f, fadeToVolume, durationCompleted);
+            // Volume moves linearly from fadeFromVolume to fadeToVolume. Example: 0.5 s into a 2 s
+            // fade from 0 toward 0.8 gives 0.2. It stays 0 while muted.
+            float volume = Mathf.Lerp (fadeFromVolume, fadeToVolume, durationCompleted);
             
-            audioManager.bgmSource.volume = volume;
+            source.volume = isMuted ? 0 : volume;
 
             startTime += Time.deltaTime;
             // Each pass waits one frame, so each step advances by that frame's deltaTime.
             yield return 0;
         }
+
+        // A faded-out source is no longer the manager's music, so it is removed.
+        if (source != audioManager.bgmSource) Destroy(source);
     }
 
     public static void PlayBGM(AudioClip bgmClip, bool fade=false, float fadeDuration=2f)
@@ -382,8 +390,8 @@ public class AudioManager : MonoBehaviour
     }
 
     private IEnumerator RemoveSFXSource(AudioSource sfxSource){
-        // The copy is destroyed once the clip's length has passed, whatever its pitch.
-        yield return new WaitForSeconds(sfxSource.clip.length);
+        // The copy is destroyed once the clip has played through at its pitch.
+        yield return new WaitForSeconds(sfxSource.clip.length / sfxSource.pitch);
         
         sfxSources.Remove(sfxSource);
         Destroy(sfxSource);
@@ -483,10 +491,7 @@ public class AudioManager : MonoBehaviour
     public static void DisableSoundImmediate(){
         AudioManager audioManager = GetInstance();
 
-        // All coroutines on the manager stop here, including pending fades and timed removals of
-        // effect copies, so those copies stay in sfxSources.
-        audioManager.StopAllCoroutines();
-        
+        // Fades and the timed removals of effect copies keep running; fades hold 0 while muted.
         if(audioManager.sfxSources != null){
             foreach(AudioSource sfxSource in audioManager.sfxSources){
                 sfxSource.volume = 0;

@@ -55,8 +55,6 @@ namespace UnityEngine
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body) =>
             Advance(new Routine { owner = owner, body = body });
 
-        internal static void StopAllCoroutines(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
-
         static void Advance(Routine routine)
         {
             routines.Remove(routine);

@@ -161,7 +161,5 @@ namespace UnityEngine
         /// Runs the coroutine to its first yield at once; the frames resume it.
         /// </summary>
         public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
     }
 }

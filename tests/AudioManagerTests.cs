@@ -51,6 +51,7 @@ public class AudioManagerTests
     {
         AudioSource template = Template("SFX/MESSAGE_SEND");
         template.volume = 0.5f;
+        template.pitch = 0.5f;
         AudioManager.SetSFXVolume(0.5f);
 
         AudioManager.PlaySFX("MESSAGE_SEND");
@@ -60,7 +61,8 @@ public class AudioManagerTests
         Assert.Equal(0.25f, copy.volume);
         Assert.True(copy.isPlaying);
 
-        Engine.RunFrames(1);
+        // The 0.25 s clip lasts 0.5 s at half pitch.
+        Engine.RunFrames(4);
         Assert.Contains(copy, LiveEffects());
         Engine.RunFrames(100);
         Assert.Empty(LiveEffects());
@@ -112,5 +114,34 @@ public class AudioManagerTests
         Assert.Equal((0f, 0f), (Music().volume, LiveEffects()[0].volume));
         AudioManager.EnableSoundImmediate();
         Assert.Equal((0.8f, 0.4f), (Music().volume, LiveEffects()[0].volume));
+        Engine.RunFrames(100);
+        Assert.Empty(LiveEffects());
+    }
+
+    [Fact]
+    public void FadesRampTheOutgoingMusicDownAndStopIt()
+    {
+        AudioManager.PlayBGM("MUSIC_MAIN_2");
+        AudioSource first = Music();
+        AudioManager.PlayBGM("MUSIC_MAIN_2", true, 2f);
+        AudioSource second = Music();
+
+        // Half a second in, the first track is fading down and the second waits silent.
+        Engine.RunFrames(5);
+        Assert.True(first != null && first.isPlaying && first.volume > 0.4f && first.volume < 1f);
+        Assert.Equal(0f, second.volume);
+        AudioManager.DisableSoundImmediate();
+        Engine.RunFrames(1);
+        Assert.Equal((0f, 0f), (first.volume, second.volume));
+        AudioManager.EnableSoundImmediate();
+
+        Engine.RunFrames(15);
+        Assert.True(first == null);
+        Assert.True(second.volume > 0.5f);
+
+        AudioManager.StopBGM(true, 1f);
+        Engine.RunFrames(100);
+        AudioManager.SetBGMVolume(1f);
+        Assert.True(second == null && !Music().isPlaying);
     }
 }
