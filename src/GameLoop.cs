@@ -68,12 +68,6 @@ public class GameLoop : MonoBehaviour
         currentGuess = new ArrayList();
 
         AudioManager.PlayBGM("MUSIC_MAIN_2", false, 2);
-
-        string temp = "";
-        foreach (var x in answer)
-        {
-            temp += x.ToString() + " ";
-        }
     }
 
     // Generates a response to the current guess
@@ -189,7 +183,7 @@ public class GameLoop : MonoBehaviour
 
         // The last colour is read before it is removed, so its button can be re-enabled.
         int x = (int)currentGuess[currentGuess.Count - 1];
-        string id = "Icon" + (int)x;
+        string id = "Icon" + x;
 
         ExecuteEvents.Execute<IRenderMessageTarget>(target: chatPanel, eventData: null,
             functor: (target, eventData) => target.SetResponseButtonState(id, true));
@@ -220,7 +214,7 @@ public class GameLoop : MonoBehaviour
         {
             // The integer Range excludes its max, so this gives 1 to 11. Values under 10 are
             // zero-padded: "BEEP_PLAYER_03" but "BEEP_PLAYER_11".
-            int randomNum = Mathf.FloorToInt(UnityEngine.Random.Range(1, 1 + 11));
+            int randomNum = UnityEngine.Random.Range(1, 1 + 11);
             string soundName = "BEEP_PLAYER_";
             if (randomNum < 10) soundName += "0";
             AudioManager.PlaySFX(soundName + randomNum);

@@ -36,8 +36,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
 
         public static float Floor(float f) => (float)Math.Floor(f);
-
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
     public static class Random
