@@ -102,7 +102,7 @@ public class GameLoop : MonoBehaviour
         }
 
         // gameSuccess is only ever set here and is never reset within the scene.
-        if (correct == 4)
+        if (correct == guessSize)
             gameSuccess = true;
         // Sorting hides which position each hint is for, so [Perfect, No, Almost, No] becomes [No,
         // No, Almost, Perfect].
