@@ -141,8 +141,8 @@ public class ChatManager : MonoBehaviour, IRenderMessageTarget
     public void SetResponseButtonState(string id, bool state) {
 
         // The button is looked up by object name, and a missing name throws.
-        Button foo = GameObject.Find(id).GetComponent<Button>();
-        foo.interactable = state;
+        Button button = GameObject.Find(id).GetComponent<Button>();
+        button.interactable = state;
     }
 
     public void SetSendButtonState(bool state) {

@@ -25,14 +25,14 @@ public class Utility : MonoBehaviour
         }
 
         System.Reflection.PropertyInfo[] properties = type.GetProperties();
-        foreach (System.Reflection.PropertyInfo proper in properties)
+        foreach (System.Reflection.PropertyInfo property in properties)
         {   
             // Setting name on a component renames its GameObject, so it is skipped, along with
             // obsolete, read-only and write-only properties.
-            if (!proper.CanRead || !proper.CanWrite || proper.Name == "name" || proper.IsDefined(typeof(System.ObsoleteAttribute), true))
+            if (!property.CanRead || !property.CanWrite || property.Name == "name" || property.IsDefined(typeof(System.ObsoleteAttribute), true))
                 continue;
 
-            proper.SetValue(copy, proper.GetValue(original, null), null);
+            property.SetValue(copy, property.GetValue(original, null), null);
         }
         
         return copy;
