@@ -256,18 +256,18 @@ public class AudioManager : MonoBehaviour
         yield return new WaitForSeconds(delay);
         
         AudioManager audioManager = GetInstance();
-        float startTime = 0f;
+        float elapsedTime = 0f;
 
-        while (startTime < duration)
+        while (elapsedTime < duration)
         {
-            float durationCompleted = startTime/duration;
+            float durationCompleted = elapsedTime/duration;
             // Volume moves linearly from fadeFromVolume to fadeToVolume. Example: 0.5 s into a 2 s
             // fade from 0 toward 0.8 gives 0.2. It stays 0 while muted.
             float volume = Mathf.Lerp (fadeFromVolume, fadeToVolume, durationCompleted);
             
             source.volume = isMuted ? 0 : volume;
 
-            startTime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             // Each pass waits one frame, so each step advances by that frame's deltaTime.
             yield return 0;
         }
@@ -292,8 +292,7 @@ public class AudioManager : MonoBehaviour
                 }
                 else{
                     // Nothing is playing, so the new track ramps at once over the full duration.
-                    float target_volume = 0f;
-                    audioManager.FadeBGMIn(bgmClip, target_volume, fadeDuration);
+                    audioManager.FadeBGMIn(bgmClip, 0f, fadeDuration);
                 }
         }
 
@@ -316,8 +315,7 @@ public class AudioManager : MonoBehaviour
                     audioManager.FadeBGMIn(bgmClip, fadeDuration/2f, fadeDuration/2f);
                 }
                 else{
-                    float target_volume = 0f;
-                    audioManager.FadeBGMIn(bgmClip, target_volume, fadeDuration);
+                    audioManager.FadeBGMIn(bgmClip, 0f, fadeDuration);
                 }
         }
 
