@@ -64,7 +64,7 @@ public class ChatManager : MonoBehaviour, IRenderMessageTarget
     }
 
     public void ClearInput() {
-        foreach(Transform child in inputPanel.transform)
+        foreach(Transform child in inputPanel)
             Destroy(child.gameObject);
     }
 
@@ -90,7 +90,7 @@ public class ChatManager : MonoBehaviour, IRenderMessageTarget
         // In the LHS prefab, child 0 is the interest meter and child 1 is the response row.
         Transform response_panel = bot.GetChild(1);
 
-        Transform interestMeterPanel = bot.transform.GetChild(0);
+        Transform interestMeterPanel = bot.GetChild(0);
         var image = interestMeterPanel.GetComponent<Image>();
         image.color = InterestManager.interest.InterestColor;
        
@@ -103,7 +103,7 @@ public class ChatManager : MonoBehaviour, IRenderMessageTarget
             GameObject response_icon = GetResponseIcon(choice);
             response_icon.transform.SetParent(response_panel, false);
         }
-        bot.transform.SetParent(contentPanel, false);
+        bot.SetParent(contentPanel, false);
 
         AudioManager.PlaySFX("MESSAGE_RECEIVE");
 
@@ -130,7 +130,7 @@ public class ChatManager : MonoBehaviour, IRenderMessageTarget
 
             choice_icon.transform.SetParent(choice_panel, false);
         }
-        user.transform.SetParent(contentPanel, false);
+        user.SetParent(contentPanel, false);
 
         AudioManager.PlaySFX("MESSAGE_SEND");
         StartCoroutine(ScrollToContentBase());
